@@ -168,6 +168,8 @@ namespace EvvaTro.TalsaTec
 
 
 
+            Get["/rpc"] = _ => new RpcService().GetRequest(Context);
+
             Post["/log"] = _ =>
             {
                 

@@ -1,0 +1,7 @@
+namespace AdminConsole.UI
+{
+    // The on-screen keyboard of the admin console, held by Constants.KeyBoard.
+    class keyboard
+    {
+    }
+}
