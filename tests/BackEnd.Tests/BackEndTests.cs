@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using EvvaTro.BelroRio;
 using EvvaTro.BelroRioExtensions;
@@ -25,11 +24,7 @@ namespace BackEnd.Tests
 
         public BackEndFixture()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
+            int port = TestDirs.FreePort();
             Directory.CreateDirectory(Path.Combine(Dir, "img"));
             Settings = new Settings(Dir + "/") { WebServer = "127.0.0.1@" + port, NumSessions = 2, ImgSavePath = Path.Combine(Dir, "img") };
             Host = Program.Start(Settings);

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -33,15 +32,6 @@ namespace BackEnd.Tests
             return JObject.Parse(File.ReadAllText(Path.Combine(_bin, "Settings.cfg")));
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public void QuariLorWritesSettingsAndMergesLaterRuns()
         {
@@ -62,7 +52,7 @@ namespace BackEnd.Tests
         [Fact]
         public void TalsaTecStartsOnConfiguredPortAndEditsItsLogConfig()
         {
-            int port = FreePort();
+            int port = TestDirs.FreePort();
             QuariLor("serverIP=127.0.0.1 webServer=127.0.0.1@" + port);
             var process = Mono("TalsaTec.exe", "");
             try
