@@ -76,6 +76,11 @@ namespace BackEnd.Tests
                 Assert.DoesNotContain("127.0.0.5", removed);
                 Assert.Contains("minlevel=\"off\" writeTo=\"viewer\"", removed);
 
+                Assert.Equal("OK - Add Remote Viewer execute", client.DownloadString("rpc?addremoteviewer=" + Uri.EscapeDataString("R&D")));
+                Assert.Contains("name=\"R&amp;D\" address=\"udp://R&amp;D\"", client.DownloadString("rpc?getlogcfg"));
+                Assert.Equal("OK - Remove Remote Viewer execute", client.DownloadString("rpc?delremoteviewer=" + Uri.EscapeDataString("R&D")));
+                Assert.Equal(removed, client.DownloadString("rpc?getlogcfg"));
+
                 Assert.Equal("OK - Configuration Logger saved", client.DownloadString("rpc?savelogcfg=" + Uri.EscapeDataString(original)));
                 Assert.Equal(original, client.DownloadString("rpc?getlogcfg"));
             }

@@ -121,7 +121,7 @@ namespace EvvaTro.TalsaTec {
                                             xn.Attributes["minlevel"].Value = "trace";
 
                                             XmlNodeList logfile = doc.GetElementsByTagName("targets");
-                                            logfile[0].InnerXml = string.Format("{0}\n\t<target xsi:type=\"NLogViewer\" name=\"{1}\" address=\"udp://{1}\" />\n", logfile[0].InnerXml, ipaddr);
+                                            logfile[0].InnerXml = string.Format("{0}\n\t<target xsi:type=\"NLogViewer\" name=\"{1}\" address=\"udp://{1}\" />\n", logfile[0].InnerXml, System.Security.SecurityElement.Escape(ipaddr));
 
                                             doc.Save(nlog_path);
                                             
