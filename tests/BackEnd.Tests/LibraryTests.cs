@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using AdminConsole;
 using AdminConsole.Forms;
@@ -35,6 +36,20 @@ namespace BackEnd.Tests
             Assert.Equal("h2", (string)hit["handle"]);
             Assert.Equal("7", (string)hit["reqID"]);
             Assert.Equal("PDF", (string)hit["ret"][0]);
+        }
+
+        [Fact]
+        public void WebSgdAnswersConcurrentRequestsEachWithItsOwnHandle()
+        {
+            var cache = new TalredexWebSgdCachingProvider();
+            cache.GetItemFromJSon("S1", Request("printer_list", "h1", "1"));
+            cache.SetItemValue("S1", Answer("h1", "1"));
+            Parallel.For(0, 400, i =>
+            {
+                var hit = JObject.Parse(cache.GetItemFromJSon("S1", Request("printer_list", "h" + i, i.ToString())));
+                Assert.Equal("h" + i, (string)hit["handle"]);
+                Assert.Equal(i.ToString(), (string)hit["reqID"]);
+            });
         }
 
         [Fact]

@@ -151,26 +151,29 @@ namespace EvvaTro.GarteLio
 
     private string GenerateResponse(string handle, string reqId, string status, string data)
     {
-      try
+      lock (this._szResp)
       {
-        this._szResp.Clear();
-        TalredexLogger.Instance().Debug($"WEBSGD CACHE Parametri generazione risposta {handle} {reqId} {status} {data}");
-        this._szResp.Append("{\"_cx\":1,\"action\":\"websgd\",\"handle\":\"");
-        this._szResp.Append(handle);
-        this._szResp.Append("\",\"reqID\":\"");
-        this._szResp.Append(reqId);
-        this._szResp.Append("\",\"status\":");
-        this._szResp.Append(status);
-        this._szResp.Append(",\"ret\":");
-        this._szResp.Append(data);
-        this._szResp.Append("}\n");
-      }
-      catch (Exception e)
-      {
-        TalredexLogger.Instance().Error("ERROR: ", e);
-      }
+        try
+        {
+          this._szResp.Clear();
+          TalredexLogger.Instance().Debug($"WEBSGD CACHE Parametri generazione risposta {handle} {reqId} {status} {data}");
+          this._szResp.Append("{\"_cx\":1,\"action\":\"websgd\",\"handle\":\"");
+          this._szResp.Append(handle);
+          this._szResp.Append("\",\"reqID\":\"");
+          this._szResp.Append(reqId);
+          this._szResp.Append("\",\"status\":");
+          this._szResp.Append(status);
+          this._szResp.Append(",\"ret\":");
+          this._szResp.Append(data);
+          this._szResp.Append("}\n");
+        }
+        catch (Exception e)
+        {
+          TalredexLogger.Instance().Error("ERROR: ", e);
+        }
 
-      return this._szResp.ToString();
+        return this._szResp.ToString();
+      }
     }
 
     private struct TwebsgdCmd
