@@ -118,6 +118,8 @@ namespace BackEnd.Tests
             Assert.Equal("OK - Context Log level set to 3", _f.Rpc("ctxloglevel=3"));
             Assert.Equal(3, _f.Settings.ContextLogLevel);
             Assert.Equal("KO - Value to be from 0 to 6 !", _f.Rpc("ctxloglevel=9"));
+            Assert.Equal("KO - Value to be from 0 to 6 !", _f.Rpc("ctxloglevel=high"));
+            Assert.Equal(3, _f.Settings.ContextLogLevel);
 
             Assert.Equal("OK - Configuration saved", _f.Rpc("saveconfig=true"));
             Assert.Contains("\"NumSessions\": 2", File.ReadAllText(Path.Combine(_f.Dir, "Settings.test.cfg")));

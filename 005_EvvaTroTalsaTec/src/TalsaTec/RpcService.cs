@@ -220,7 +220,7 @@ namespace EvvaTro.TalsaTec {
                                 TalredexLogger.Instance().Debug("Execute RPC command ContextLoglevel");
                                 try {
                                     string context_loglevel= context.Request.Query["ctxloglevel"];
-                                    Int32.TryParse(context_loglevel, out i_data);
+                                    if (!Int32.TryParse(context_loglevel, out i_data)) i_data = -1;
 
                                     if (i_data >=0 && i_data <=6 ) {
                                         _settings.ContextLogLevel =i_data;
