@@ -72,7 +72,7 @@ namespace EvvaTro.TalsaTec
 					{
 						using (var file = File.OpenRead(fullPath))
 						{
-							file.CopyTo(stream, (int) length);
+							file.CopyTo(stream);
 						}
 					};
 				}
@@ -152,7 +152,7 @@ namespace EvvaTro.TalsaTec
 					{
 						using (var file = File.OpenRead(hyperPath))
 						{
-							file.CopyTo(stream, (int)length);
+							file.CopyTo(stream);
 						}
 					};
 				}
