@@ -1,5 +1,6 @@
 namespace EvvaTro.GarteLio
 {
+  using System;
   using EvvaTro.TalredexSystemLog;
   using EvvaTro.SystemInterfaces;
 
@@ -8,7 +9,7 @@ namespace EvvaTro.GarteLio
     public override void AddItem(string key, object value, long scadenza = 60 * 1000)
     {
       TalredexLogger.Instance().Info($"HYPERMIDIA ADD IN CACHE: {key} file: {value}");
-      base.AddItem(key, value, scadenza < 0 ? -1 : scadenza * 10000);
+      base.AddItem(key, value, scadenza < 0 ? -1 : scadenza * TimeSpan.TicksPerMillisecond);
     }
 
     public override object GetItem(string key)

@@ -44,7 +44,7 @@ namespace EvvaTro.GarteLio
     public override void AddItem(string key, object value, long scadenza = 60 * 1000)
     {
       TalredexLogger.Instance().Info($"WEBSGD ADD IN CACHE: {key} value: {value}");
-      this.SetItem(key, value, scadenza < 0 ? -1 : scadenza * 10000);
+      this.SetItem(key, value, scadenza < 0 ? -1 : scadenza * TimeSpan.TicksPerMillisecond);
     }
 
     public override object GetItem(string key)
