@@ -37,6 +37,11 @@ namespace Nancy
             return new Response { StatusCode = (HttpStatusCode)statusCode };
         }
 
+        public static implicit operator Response(HttpStatusCode statusCode)
+        {
+            return new Response { StatusCode = statusCode };
+        }
+
         public static implicit operator Response(string body)
         {
             var bytes = Encoding.UTF8.GetBytes(body);

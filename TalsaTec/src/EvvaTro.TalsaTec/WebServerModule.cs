@@ -28,7 +28,7 @@ namespace EvvaTro.TalsaTec
 				if (string.IsNullOrEmpty(fullPath) || !IsInsideFolder(settings.ImgSavePath, (string)fullPath) || !File.Exists(fullPath))
 				{
 				    TalredexLogger.Instance().Warn("Get image from cache File fullPath==null or File not exist " + fullPath);
-                    return 404;
+                    return HttpStatusCode.NotFound;
 			    }
 				
 				Context.Response = new Nancy.Response();
@@ -79,7 +79,7 @@ namespace EvvaTro.TalsaTec
 				else
 				{
 					// Sets statuscode and reason phrase.
-					return 204;
+					return HttpStatusCode.NoContent;
                 }
 
 			    Context.Response.StatusCode = HttpStatusCode.OK;
@@ -94,7 +94,7 @@ namespace EvvaTro.TalsaTec
 
 			    if (Context.Request.Query.Count < 1)
 			    {
-					return 404;
+					return HttpStatusCode.NotFound;
 			    }
 
 				//it is used for mediastream 
@@ -104,7 +104,7 @@ namespace EvvaTro.TalsaTec
 			    if (string.IsNullOrEmpty(hyperPath) || !File.Exists(hyperPath))
 			    {
 					TalredexLogger.Instance().Warn("Hypermedia file not found or not in cache: " + hyperPath);
-                    return 404;
+                    return HttpStatusCode.NotFound;
 			    }
 
 				
@@ -158,7 +158,7 @@ namespace EvvaTro.TalsaTec
 				}
 				else
 				{
-					return 204;
+					return HttpStatusCode.NoContent;
 				}
 
 				Context.Response.StatusCode = HttpStatusCode.OK;
@@ -173,7 +173,7 @@ namespace EvvaTro.TalsaTec
             Post["/log"] = _ =>
             {
                 
-                return 200;
+                return HttpStatusCode.OK;
 			};
 
 	

@@ -102,6 +102,7 @@ namespace Nancy.Hosting.Self
                     object result = route.Action(parameters);
                     if (result == null) return 404;
                     if (result is int) return (int)result;
+                    if (result is HttpStatusCode) return (HttpStatusCode)result;
                     if (result is string) return (string)result;
                     return (Response)result;
                 }
