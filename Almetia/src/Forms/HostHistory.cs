@@ -39,8 +39,7 @@ namespace AdminConsole.Forms
 
         public object[] GetHistory()
         {
-            object[] obj = _history.ToArray();
-            return obj;
+            return _history.ToArray();
         }
 
         public void AddToHistory(string value)

@@ -385,7 +385,7 @@ namespace AdminConsole
                 {
                     isValid = !string.IsNullOrEmpty(strIp) && IPAddress.TryParse(strIp, out var _);
                 }
-                var checkip = Dns.GetHostAddresses(strIp);
+                Dns.GetHostAddresses(strIp);
             }
             catch (Exception )
             {
