@@ -120,8 +120,8 @@ namespace EvvaTro.TalsaTec {
                                             xn.Attributes["writeTo"].Value = xn.Attributes["writeTo"].Value + "," + ipaddr;
                                             xn.Attributes["minlevel"].Value = "trace";
 
-                                            XmlNodeList logfile = doc.GetElementsByTagName("targets");
-                                            logfile[0].InnerXml = string.Format("{0}\n\t<target xsi:type=\"NLogViewer\" name=\"{1}\" address=\"udp://{1}\" />\n", logfile[0].InnerXml, System.Security.SecurityElement.Escape(ipaddr));
+                                            XmlNodeList targets = doc.GetElementsByTagName("targets");
+                                            targets[0].InnerXml = string.Format("{0}\n\t<target xsi:type=\"NLogViewer\" name=\"{1}\" address=\"udp://{1}\" />\n", targets[0].InnerXml, System.Security.SecurityElement.Escape(ipaddr));
 
                                             doc.Save(nlog_path);
                                             
@@ -159,13 +159,13 @@ namespace EvvaTro.TalsaTec {
                                             xn.Attributes["writeTo"].Value = xn.Attributes["writeTo"].Value.Replace("," + ipaddr, "");
                                             xn.Attributes["minlevel"].Value = "off";
 
-                                            XmlNodeList logfile = doc.GetElementsByTagName("targets");
-                                            foreach (XmlNode xn1 in logfile[0].ChildNodes) {
+                                            XmlNodeList targets = doc.GetElementsByTagName("targets");
+                                            foreach (XmlNode xn1 in targets[0].ChildNodes) {
                                                 if (xn1.NodeType == XmlNodeType.Element) {
                                                     try {
 
                                                         if (xn1.Attributes!=null && xn1.Attributes["name"] != null && xn1.Attributes["name"].Value == ipaddr) {
-                                                            logfile[0].RemoveChild(xn1);
+                                                            targets[0].RemoveChild(xn1);
                                                             doc.Save(nlog_path);
                                                             LogManager.Configuration.Reload();
                                                             break;
