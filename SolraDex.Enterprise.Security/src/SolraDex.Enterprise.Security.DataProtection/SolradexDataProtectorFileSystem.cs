@@ -26,15 +26,15 @@ namespace SolraDex.Enterprise.Security.DataProtector
             var tsDir = new DirectoryInfo(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "TSEC"));
             if (tsDir.Exists && File.Exists(Path.Combine(tsDir.FullName, "AESKey")) && File.Exists(Path.Combine(tsDir.FullName, "AESIV")))
             {
-                var unprotectedKey = Path.Combine(tsDir.FullName, "AESKey");
-                var unprotectedKeyContent = File.ReadAllText(unprotectedKey);
-                var unprotectedKeyBytes = Convert.FromBase64String(unprotectedKeyContent);
-                key = _protector.Unprotect(unprotectedKeyBytes);
+                var keyFile = Path.Combine(tsDir.FullName, "AESKey");
+                var cipheredKeyText = File.ReadAllText(keyFile);
+                var cipheredKeyBytes = Convert.FromBase64String(cipheredKeyText);
+                key = _protector.Unprotect(cipheredKeyBytes);
 
-                var unprotectedIV = Path.Combine(tsDir.FullName, "AESIV");
-                var unprotectedIVContent = File.ReadAllText(unprotectedIV);
-                var unprotectedIVBytes = Convert.FromBase64String(unprotectedIVContent);
-                IV = _protector.Unprotect(unprotectedIVBytes);
+                var ivFile = Path.Combine(tsDir.FullName, "AESIV");
+                var cipheredIVText = File.ReadAllText(ivFile);
+                var cipheredIVBytes = Convert.FromBase64String(cipheredIVText);
+                IV = _protector.Unprotect(cipheredIVBytes);
 
                 return 0;
             }
