@@ -14,7 +14,7 @@ using Xunit;
 
 namespace BackEnd.Tests
 {
-    // Starts the back end once, as Program.Main joins it, on a free local port.
+    // Starts the back end once, through Program.Start as Main does, on a free local port.
     public class BackEndFixture : IDisposable
     {
         public readonly string Dir = TestDirs.New();
